@@ -1,0 +1,285 @@
+using System;
+using System.Diagnostics;
+using System.Security;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace Wpc
+{
+    /// <summary>
+    /// COM-visible wrapper around one Process object; every setter writes into its StartInfo, so
+    /// settings must be made before Start to take effect.
+    /// </summary>
+    [GuidAttribute("0D53A3E8-E51A-49C7-944E-E72A2064F938")] 
+    [ClassInterface(ClassInterfaceType.None)]
+    [ComSourceInterfaces(typeof(IComEvents))]
+    public class Core : IComInterface
+    {
+        private Process ProcessHand;
+
+        public Core()
+        {
+            ProcessHand = new Process();
+        }
+
+        public void SetFile(string filename)
+        {
+            ProcessHand.StartInfo.FileName = filename;
+        }
+
+        public void SetArgument(string argument)
+        {
+            ProcessHand.StartInfo.Arguments = argument;
+        }
+
+        public void SetDomain(string domain)
+        {
+            ProcessHand.StartInfo.Domain = domain;
+        }
+
+        public void SetNoWindow(bool set)
+        {
+            ProcessHand.StartInfo.CreateNoWindow = set;
+        }
+
+        public void SetUsername(string username)
+        {
+            ProcessHand.StartInfo.UserName = username;
+        }
+
+        /// <summary>
+        /// The plain string is copied char by char into a SecureString because
+        /// ProcessStartInfo.Password only accepts that type; a null password throws here and
+        /// reaches the caller as a COMException.
+        /// </summary>
+        public void SetPassword(string password)
+        {
+            try
+            {
+                char[] p = password.ToCharArray();
+                SecureString s = new SecureString();
+                foreach(char c in p)
+                {
+                    s.AppendChar(c);
+                }
+                ProcessHand.StartInfo.Password = s;
+            }
+            catch(Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Style codes: 0 Normal, 1 Hidden, 2 Minimized, 3 Maximized; any other value falls back to
+        /// Normal rather than failing.
+        /// </summary>
+        public void SetStyle(int style)
+        {
+            try
+            {
+                switch (style)
+                {
+                    case 0:
+                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
+                        break;
+                    case 1:
+                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                        break;
+                    case 2:
+                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
+                        break;
+                    case 3:
+                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
+                        break;
+                    default:
+                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
+                        break;
+                }
+            }
+            catch(Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// The directory is checked now, so a missing path fails at this call instead of later
+        /// inside Start.
+        /// </summary>
+        public void SetWorkDir(string path)
+        {
+            if (Directory.Exists(path))
+            {
+                ProcessHand.StartInfo.WorkingDirectory = path;
+            }
+            else
+            {
+                throw new COMException("the directory is not exist:" + path);
+            }
+        }
+
+        /// <summary>
+        /// Timeout is in milliseconds; returns false if the process is still running when it
+        /// elapses.
+        /// </summary>
+        public bool SetWaitForExit(int timeOut = 1024)
+        {
+            try
+            {
+                return ProcessHand.WaitForExit(timeOut);
+            }
+            catch(Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+        /// <summary>
+        /// Returns the new process id, or 0 when Start reports that no new process was started, so
+        /// callers can test for 0.
+        /// </summary>
+        public int Start()
+        {
+            try
+            {
+                if(ProcessHand.Start())
+                {
+                    return ProcessHand.Id;
+                }
+                else
+                {
+                    return 0;
+                }
+            }
+            catch(Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Type 1 asks the main window to close, then releases this object's handle without
+        /// waiting, so the process may keep running; any other value forces termination.
+        /// </summary>
+        public void Stop(int type = 1)
+        {
+            try
+            {
+                if (type == 1)
+                {
+                    ProcessHand.CloseMainWindow();
+                    ProcessHand.Close();
+                }
+                else
+                {
+                    ProcessHand.Kill();
+                }
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Unlike the other getters, this is not wrapped, so a failure here surfaces as the raw
+        /// exception.
+        /// </summary>
+        public int GetPid()
+        {
+            return ProcessHand.Id;
+        }
+
+        public int GetSessionId()
+        {
+            try
+            {
+                return ProcessHand.SessionId;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        public string GetProcessName()
+        {
+            try
+            {
+                return ProcessHand.ProcessName;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        public int GetHandleCount()
+        {
+            try
+            {
+                return ProcessHand.HandleCount;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        public string GetMainWindowTitle()
+        {
+            try
+            {
+                return ProcessHand.MainWindowTitle;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        /// <summary>
+        /// Both times are formatted with the current culture, so the string layout depends on the
+        /// host's regional settings.
+        /// </summary>
+        public string GetStartTime()
+        {
+            try
+            {
+                DateTime n = ProcessHand.StartTime;
+                return n.ToString();
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+        }
+
+        public string GetStopTime()
+        {
+            try
+            {
+                DateTime n = ProcessHand.ExitTime;
+                return n.ToString();
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }
+
+        }
+
+        public bool HasExited()
+        {
+            try
+            {
+                return ProcessHand.HasExited;
+            }
+            catch (Exception e)
+            {
+                throw new COMException(e.Message);
+            }           
+        }
+
+    }
+}
