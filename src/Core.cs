@@ -45,6 +45,7 @@ namespace Wpc
         public void SetUsername(string username)
         {
             ProcessHand.StartInfo.UserName = username;
+            ProcessHand.StartInfo.UseShellExecute = false;
         }
 
         /// <summary>
