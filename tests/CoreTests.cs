@@ -47,7 +47,13 @@ namespace Wpc.Tests
         [Fact]
         public void StopByDefaultReleasesTheHandleAndLeavesTheProgramRunning()
         {
-            IComInterface process = Sleeping();
+            // Mono asks a program to close its main window with SIGTERM: this one declines, once
+            // its shell has had the time to set the trap.
+            IComInterface process = new Core();
+            process.SetFile("/bin/sh");
+            process.SetArgument("-c \"trap '' TERM; exec sleep 30\"");
+            process.Start();
+            process.SetWaitForExit(500);
             int pid = process.GetPid();
 
             process.Stop();
@@ -55,7 +61,7 @@ namespace Wpc.Tests
             Assert.Throws<InvalidOperationException>(() => process.GetPid());
             using (Process running = Process.GetProcessById(pid))
             {
-                Assert.False(running.HasExited);
+                Assert.False(running.WaitForExit(500));
                 running.Kill();
             }
         }
