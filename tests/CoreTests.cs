@@ -34,7 +34,7 @@ namespace Wpc.Tests
         [Fact]
         public void StopByForceEndsTheProgramAndWaitSeesIt()
         {
-            IComInterface process = Sleeping();
+            IComInterface process = Started("/bin/sleep", "30");
 
             Assert.False(process.SetWaitForExit(100));
             process.Stop(0);
@@ -49,10 +49,7 @@ namespace Wpc.Tests
         {
             // Mono asks a program to close its main window with SIGTERM: this one declines, once
             // its shell has had the time to set the trap.
-            IComInterface process = new Core();
-            process.SetFile("/bin/sh");
-            process.SetArgument("-c \"trap '' TERM; exec sleep 30\"");
-            process.Start();
+            IComInterface process = Started("/bin/sh", "-c \"trap '' TERM; exec sleep 30\"");
             process.SetWaitForExit(500);
             int pid = process.GetPid();
 
@@ -69,7 +66,7 @@ namespace Wpc.Tests
         [Fact]
         public void ProcessNameIsReadFromTheRunningProgram()
         {
-            IComInterface process = Sleeping();
+            IComInterface process = Started("/bin/sleep", "30");
             process.SetWaitForExit(200);
 
             Assert.Equal("sleep", process.GetProcessName());
@@ -101,11 +98,11 @@ namespace Wpc.Tests
             Assert.True(process.SetWaitForExit(10000));
         }
 
-        private static IComInterface Sleeping()
+        private static IComInterface Started(string file, string argument)
         {
             IComInterface process = new Core();
-            process.SetFile("/bin/sleep");
-            process.SetArgument("30");
+            process.SetFile(file);
+            process.SetArgument(argument);
             process.Start();
             return process;
         }
