@@ -40,6 +40,10 @@ namespace Wpc
         public void SetNoWindow(bool set)
         {
             ProcessHand.StartInfo.CreateNoWindow = set;
+            if (set)
+            {
+                ProcessHand.StartInfo.UseShellExecute = false;
+            }
         }
 
         public void SetUsername(string username)
