@@ -15,41 +15,41 @@ namespace Wpc
     [ComSourceInterfaces(typeof(IComEvents))]
     public class Core : IComInterface
     {
-        private Process ProcessHand;
+        private Process process;
 
         public Core()
         {
-            ProcessHand = new Process();
+            process = new Process();
         }
 
         public void SetFile(string filename)
         {
-            ProcessHand.StartInfo.FileName = filename;
+            process.StartInfo.FileName = filename;
         }
 
         public void SetArgument(string argument)
         {
-            ProcessHand.StartInfo.Arguments = argument;
+            process.StartInfo.Arguments = argument;
         }
 
         public void SetDomain(string domain)
         {
-            ProcessHand.StartInfo.Domain = domain;
+            process.StartInfo.Domain = domain;
         }
 
         public void SetNoWindow(bool set)
         {
-            ProcessHand.StartInfo.CreateNoWindow = set;
+            process.StartInfo.CreateNoWindow = set;
             if (set)
             {
-                ProcessHand.StartInfo.UseShellExecute = false;
+                process.StartInfo.UseShellExecute = false;
             }
         }
 
         public void SetUsername(string username)
         {
-            ProcessHand.StartInfo.UserName = username;
-            ProcessHand.StartInfo.UseShellExecute = false;
+            process.StartInfo.UserName = username;
+            process.StartInfo.UseShellExecute = false;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Wpc
                 {
                     s.AppendChar(c);
                 }
-                ProcessHand.StartInfo.Password = s;
+                process.StartInfo.Password = s;
             }
             catch(Exception e)
             {
@@ -86,19 +86,19 @@ namespace Wpc
                 switch (style)
                 {
                     case 0:
-                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
+                        process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
                         break;
                     case 1:
-                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                        process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                         break;
                     case 2:
-                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
+                        process.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
                         break;
                     case 3:
-                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
+                        process.StartInfo.WindowStyle = ProcessWindowStyle.Maximized;
                         break;
                     default:
-                        ProcessHand.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
+                        process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
                         break;
                 }
             }
@@ -116,7 +116,7 @@ namespace Wpc
         {
             if (Directory.Exists(path))
             {
-                ProcessHand.StartInfo.WorkingDirectory = path;
+                process.StartInfo.WorkingDirectory = path;
             }
             else
             {
@@ -132,7 +132,7 @@ namespace Wpc
         {
             try
             {
-                return ProcessHand.WaitForExit(timeOut);
+                return process.WaitForExit(timeOut);
             }
             catch(Exception e)
             {
@@ -147,9 +147,9 @@ namespace Wpc
         {
             try
             {
-                if(ProcessHand.Start())
+                if(process.Start())
                 {
-                    return ProcessHand.Id;
+                    return process.Id;
                 }
                 else
                 {
@@ -172,12 +172,12 @@ namespace Wpc
             {
                 if (type == 1)
                 {
-                    ProcessHand.CloseMainWindow();
-                    ProcessHand.Close();
+                    process.CloseMainWindow();
+                    process.Close();
                 }
                 else
                 {
-                    ProcessHand.Kill();
+                    process.Kill();
                 }
             }
             catch (Exception e)
@@ -192,14 +192,14 @@ namespace Wpc
         /// </summary>
         public int GetPid()
         {
-            return ProcessHand.Id;
+            return process.Id;
         }
 
         public int GetSessionId()
         {
             try
             {
-                return ProcessHand.SessionId;
+                return process.SessionId;
             }
             catch (Exception e)
             {
@@ -211,7 +211,7 @@ namespace Wpc
         {
             try
             {
-                return ProcessHand.ProcessName;
+                return process.ProcessName;
             }
             catch (Exception e)
             {
@@ -223,7 +223,7 @@ namespace Wpc
         {
             try
             {
-                return ProcessHand.HandleCount;
+                return process.HandleCount;
             }
             catch (Exception e)
             {
@@ -235,7 +235,7 @@ namespace Wpc
         {
             try
             {
-                return ProcessHand.MainWindowTitle;
+                return process.MainWindowTitle;
             }
             catch (Exception e)
             {
@@ -251,7 +251,7 @@ namespace Wpc
         {
             try
             {
-                DateTime n = ProcessHand.StartTime;
+                DateTime n = process.StartTime;
                 return n.ToString();
             }
             catch (Exception e)
@@ -264,7 +264,7 @@ namespace Wpc
         {
             try
             {
-                DateTime n = ProcessHand.ExitTime;
+                DateTime n = process.ExitTime;
                 return n.ToString();
             }
             catch (Exception e)
@@ -278,7 +278,7 @@ namespace Wpc
         {
             try
             {
-                return ProcessHand.HasExited;
+                return process.HasExited;
             }
             catch (Exception e)
             {
