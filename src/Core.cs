@@ -61,9 +61,8 @@ namespace Wpc
         {
             try
             {
-                char[] p = password.ToCharArray();
                 SecureString s = new SecureString();
-                foreach(char c in p)
+                foreach(char c in password)
                 {
                     s.AppendChar(c);
                 }
@@ -251,8 +250,7 @@ namespace Wpc
         {
             try
             {
-                DateTime n = process.StartTime;
-                return n.ToString();
+                return process.StartTime.ToString();
             }
             catch (Exception e)
             {
@@ -264,8 +262,7 @@ namespace Wpc
         {
             try
             {
-                DateTime n = process.ExitTime;
-                return n.ToString();
+                return process.ExitTime.ToString();
             }
             catch (Exception e)
             {
